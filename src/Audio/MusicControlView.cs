@@ -1,0 +1,43 @@
+/*
+ * Wraps a toggle button as the music switch, turning its clicks into a signal and letting the
+ * mediator set its displayed state.
+ */
+using CyneRen.UI;
+using strange.extensions.mediation.impl;
+using UnityEngine;
+using UnityEngine.UI;
+using strange.extensions.signal.impl;
+using UnityEngine.Serialization;
+
+namespace CyneRen.Audio
+{
+    [RequireComponent(typeof(CyneRen.UI.ToggleButton))]
+    public class MusicControlView : View
+    {
+        private ToggleButton toggleButton;
+        
+        public Signal<bool> OnMusicToggled = new Signal<bool>();
+
+        /// <summary>
+        /// The ToggleButton is guaranteed by RequireComponent; MusicOn throws if it is used before
+        /// Init has fetched it.
+        /// </summary>
+        public override void Init()
+        {
+            this.toggleButton = GetComponent<ToggleButton>();
+            this.toggleButton.OnClick.AddListener(OnToggleButtonClicked);
+        }
+
+        public bool MusicOn
+        {
+            set { this.toggleButton.IsOn = value; }
+            get { return this.toggleButton.IsOn; }
+        }
+
+        private void OnToggleButtonClicked()
+        {
+            // Dispatches the button's IsOn exactly as read when the click handler runs.
+            this.OnMusicToggled.Dispatch(toggleButton.IsOn);
+        }
+    }
+}

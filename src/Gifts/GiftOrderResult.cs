@@ -1,0 +1,9 @@
+namespace CyneRen.Gifts
+{
+  public class GiftOrderResult
+  {
+    public string GiftCode;
+    public bool OrderSuccessful;
+    public string ResultMessage;
+  }
+}
