@@ -53,6 +53,7 @@ namespace CyneRen.Gameplay
             mediationBinder.Bind<Audio.MusicControlView>().To<Audio.MusicControlViewMediator>();
             mediationBinder.Bind<UI.PauseMenu>().To<UI.PauseMenuMediator>();
             mediationBinder.Bind<Traffic.PedestrianNavigator>().To<Traffic.PedestrianNavigatorMediator>();
+            mediationBinder.Bind<Traffic.SignalIntersection>().To<Traffic.SignalIntersectionMediator>();
             mediationBinder.Bind<Actors.PedestrianSpawner>().To<Actors.PedestrianSpawnerMediator>();
             mediationBinder.Bind<Safety.SafetyFocusView>().To<Safety.SafetyFocusViewMediator>();
             mediationBinder.Bind<Safety.SafetyLevelView>().To<Safety.SafetyLevelViewMediator>();

@@ -60,6 +60,8 @@ namespace CyneRen.Score
 			CumulativeScore = persistentDataSystem.DataExists(CumulativeScoreKey, true)
 				? persistentDataSystem.Load<int>(CumulativeScoreKey, true)
 				: 0;
+
+			routineRunner.StartCoroutine(HandleScoreValidity());
 		}
 
 		/// <summary>

@@ -1,0 +1,9 @@
+using System;
+
+namespace CyneRen.Gameplay.Actors
+{
+    public interface IActorInteraction
+    {
+        event Action<Actor> ActorSelected;
+    }
+}

@@ -1,0 +1,8 @@
+namespace CyneRen.Gameplay.Actors
+{
+    public interface ISpawnItem
+    {
+        Actor GetPrefab();
+        int GetProbabilityWeight();
+    }
+}

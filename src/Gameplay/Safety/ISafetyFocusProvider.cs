@@ -1,0 +1,7 @@
+namespace CyneRen.Gameplay.Safety
+{
+	public interface ISafetyFocusProvider
+	{
+		SafetyFocus CurrentSafetyFocus { get; }
+	}
+}

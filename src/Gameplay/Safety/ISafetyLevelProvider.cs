@@ -1,0 +1,8 @@
+namespace CyneRen.Gameplay.Safety
+{
+	public interface ISafetyLevelProvider
+	{
+		int CurrentSafety { get; }
+		int MaxSafety { get; }
+	}
+}

@@ -1,0 +1,7 @@
+namespace CyneRen.Language
+{
+    public interface ILocalisedStringProvider
+    {
+        string GetLocalisedString(string key);
+    }
+}

@@ -1,0 +1,8 @@
+namespace CyneRen.Player
+{
+	public interface IPlayerDataProvider
+	{
+		PlayerInfo PlayerInfo { get; set; }
+		void Save();
+	}
+}

@@ -1,0 +1,13 @@
+namespace CyneRen.Score
+{
+	public interface IScoreManager
+	{
+		int CurrentScore { get; }
+		int CumulativeScore { get; }
+		void RewardViolaionCatch();
+		void RewardLandmarkView(string landmarkName);
+		bool SpendCumulativeScore(int spendingAmount);
+		void SaveCumulativeScore();
+		void ResetCumulativeScore();
+	}
+}
