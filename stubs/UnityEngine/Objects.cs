@@ -290,10 +290,6 @@ namespace UnityEngine
             set { localPositionValue = parentTransform == null ? value : parentTransform.InverseTransformPoint(value); }
         }
 
-        public Quaternion localRotation { get { return localRotationValue; } set { localRotationValue = value; } }
-        public Quaternion rotation { get { return localRotationValue; } set { localRotationValue = value; } }
-        public Vector3 localEulerAngles { get { return localEulerValue; } set { localEulerValue = value; } }
-        public Vector3 eulerAngles { get { return localEulerValue; } set { localEulerValue = value; } }
 
         public Transform parent
         {
@@ -373,20 +369,10 @@ namespace UnityEngine
         {
             if (routine != null) Engine.StopCoroutine(routine);
         }
-
-        public void StopAllCoroutines()
-        {
-            Engine.StopCoroutines(this);
-        }
     }
 
     public class ScriptableObject : Object
     {
-        public static T CreateInstance<T>() where T : ScriptableObject
-        {
-            return (T)CreateInstance(typeof(T));
-        }
-
         public static ScriptableObject CreateInstance(Type type)
         {
             var so = (ScriptableObject)Activator.CreateInstance(type, true);

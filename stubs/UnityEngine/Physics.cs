@@ -53,7 +53,6 @@ namespace UnityEngine
     public class Rigidbody : Component
     {
         public bool isKinematic;
-        public bool useGravity = true;
     }
 
     /// <summary>The trigger pairs of the loaded scenes, checked once a frame.</summary>

@@ -67,13 +67,6 @@ namespace UnityEngine.SceneManagement
 
         public static Scene GetActiveScene() { return new Scene(activeScene); }
 
-        public static bool SetActiveScene(Scene scene)
-        {
-            if (!scene.IsValid()) return false;
-            activeScene = scene.data;
-            return true;
-        }
-
         public static Scene GetSceneAt(int index) { return new Scene(loadedScenes[index]); }
 
         public static Scene GetSceneByName(string name)

@@ -8,10 +8,9 @@ using UnityEngine;
 
 namespace strange.extensions.mediation.api
 {
-	/// <summary>The view side of mediation: told when its context has registered it.</summary>
+	/// <summary>The view side of mediation: initialised once its context has registered it.</summary>
 	public interface IView
 	{
-		bool registeredWithContext { get; }
 		void Init();
 	}
 
@@ -30,23 +29,21 @@ namespace strange.extensions.mediation.impl
 	/// A behaviour that, when it awakes, registers with its context: the context of the nearest
 	/// ContextView on its object or its parents, else the first context. The context adds the
 	/// mediators bound to the view's type, then the view's Init runs. With no context found, nothing
-	/// happens on Awake; Start tries again.
+	/// happens.
 	/// </summary>
 	public class View : MonoBehaviour, IView
 	{
-		public bool registeredWithContext { get; private set; }
-
 		protected virtual void Awake()
 		{
-			Register();
+			Context context = FindContext();
+			if (context != null)
+			{
+				context.AddView(this);
+			}
 		}
 
 		protected virtual void Start()
 		{
-			if (!registeredWithContext)
-			{
-				Register();
-			}
 		}
 
 		protected virtual void OnDestroy()
@@ -55,17 +52,6 @@ namespace strange.extensions.mediation.impl
 
 		public virtual void Init()
 		{
-		}
-
-		private void Register()
-		{
-			Context context = FindContext();
-			if (context == null)
-			{
-				return;
-			}
-			registeredWithContext = true;
-			context.AddView(this);
 		}
 
 		private Context FindContext()
@@ -102,10 +88,7 @@ namespace strange.extensions.mediation.impl
 
 		private void Update()
 		{
-			if (View != null)
-			{
-				UpdateView();
-			}
+			UpdateView();
 		}
 	}
 
@@ -140,12 +123,7 @@ namespace strange.extensions.mediation.impl
 			{
 				foreach (Type mediatorType in list)
 				{
-					// A copy of a mediated object already carries the mediator: reuse it.
-					Component mediator = view.GetComponent(mediatorType);
-					if (mediator == null)
-					{
-						mediator = view.gameObject.AddComponent(mediatorType);
-					}
+					Component mediator = view.gameObject.AddComponent(mediatorType);
 					injectionBinder.Inject(mediator);
 					((IMediator)mediator).SetView(view);
 				}
