@@ -236,18 +236,22 @@ namespace CyneRen.Example
             // One of each violation system, placed where its actors pass.
             GameObject systems = Make("ViolationSystems", map, Vector3.zero);
             SpawnTimeViolationSystem spawnTime = Make("SpawnTimeViolations", systems, Vector3.zero).AddComponent<SpawnTimeViolationSystem>();
-            spawnTime.BreachProbability = 0.6f;
+            spawnTime.BreachProbability = 0.5f;
             spawnTime.Violations = (SpawnTimeViolationSystem.SpawnTimeViolationType[])Enum.GetValues(typeof(SpawnTimeViolationSystem.SpawnTimeViolationType));
             MakeDetector(spawnTime.gameObject, "Detector", new Vector3(-70, 0, -2));
             MakeDetector(spawnTime.gameObject, "Detector", new Vector3(-70, 0, -5));
             MakeDetector(spawnTime.gameObject, "Detector", new Vector3(70, 0, 2));
             MakeDetector(spawnTime.gameObject, "Detector", new Vector3(2, 0, -30));
+            MakeDetector(spawnTime.gameObject, "Detector", new Vector3(20, 0, -2));
+            MakeDetector(spawnTime.gameObject, "Detector", new Vector3(20, 0, -5));
+            MakeDetector(spawnTime.gameObject, "Detector", new Vector3(-16, 0, 2));
+            MakeDetector(spawnTime.gameObject, "Detector", new Vector3(2, 0, 20));
 
             Make("IgnoreRedViolations", systems, Vector3.zero).AddComponent<IgnoreRedVehicleViolationSystem>().BreachProbability = 0.3f;
             Make("IgnorePriorityViolations", systems, Vector3.zero).AddComponent<IgnorePriorityVehiclesViolationSystem>().BreachProbability = 1;
 
             IllegalParkingViolationSystem parkingSystem = Make("IllegalParkingViolations", systems, Vector3.zero).AddComponent<IllegalParkingViolationSystem>();
-            parkingSystem.BreachProbability = 0.4f;
+            parkingSystem.BreachProbability = 0.6f;
             parkingSystem.ParkingPath = parking;
             MakeDetector(parkingSystem.gameObject, "DecisionDetector", new Vector3(-40, 0, -5));
 
