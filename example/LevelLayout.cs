@@ -504,13 +504,14 @@ namespace CyneRen.Example
         }
 
         /// <summary>
-        /// The detector lies on the walkway where the crossing starts; it hangs under the first
-        /// waypoint, as the crossing path's children are its waypoints.
+        /// The detector lies on the walkway just before the crossing starts, clear of where the
+        /// opposite crossing ends; it hangs under the first waypoint, as the crossing path's
+        /// children are its waypoints.
         /// </summary>
         private static void MakeCrossDetector(NavigationPath crossingPath, bool illegal)
         {
             Transform start = crossingPath.transform.GetChild(0);
-            GameObject detector = Make("RoadCrossDetector", start.gameObject, start.position);
+            GameObject detector = Make("RoadCrossDetector", start.gameObject, start.position + new Vector3(-1.5f, 0, 0));
             SphereCollider sphere = detector.AddComponent<SphereCollider>();
             sphere.radius = 1;
             sphere.isTrigger = true;

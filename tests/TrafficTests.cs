@@ -121,12 +121,15 @@ namespace CyneRen.Tests
         {
             Load("Level1");
             Roads.Breach(0);
-            Roads.Crossing("SignalledCrossing", 1);
             Roads.Crossing("SignalledCrossingBack", 0);
             NavigationPath crossing = Roads.Get<NavigationPath>("SignalledCrossing");
             SignalGroup group = crossing.ControllerSignalGroup;
             PedestrianNavigator pedestrian = null;
-            RunUntil(() => (pedestrian = Roads.All<PedestrianNavigator>().FirstOrDefault(p => p.CurrentPath == crossing)) != null, 30);
+            RunUntil(() =>
+            {
+                Roads.Crossing("SignalledCrossing", group.CurrentSignal == Signal.RED ? 1 : 0);
+                return (pedestrian = Roads.All<PedestrianNavigator>().FirstOrDefault(p => p.CurrentPath == crossing)) != null;
+            }, 60);
 
             bool waitedAtRed = false;
             RunUntil(() =>

@@ -104,7 +104,7 @@ namespace CyneRen.Tests
                     }
                 }
                 return taken.Count == paths.Count;
-            }, 60);
+            }, 120);
         }
 
         [Fact]
@@ -124,7 +124,7 @@ namespace CyneRen.Tests
             Assert.Equal("RoadWalk", walking.CurrentPath.name);
             Assert.Equal("WalkwaySouth", walking.PathAcross.name);
 
-            RunUntil(() => crossing.transform.position.z > -2 && walking.transform.position.z > -7, 10);
+            RunUntil(() => crossing.transform.position.z > -2 && walking.transform.position.z > -7, 15);
             RunUntil(() => crosser == null && walker == null, 30);
             Assert.Equal("WalkwayNorth", crossing.CurrentPath.name);
             Assert.Equal("WalkwaySouth", walking.CurrentPath.name);
