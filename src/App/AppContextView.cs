@@ -1,4 +1,6 @@
 using strange.extensions.context.impl;
+using UnityEngine;
+using UnityEngine.EventSystems;
 
 namespace CyneRen.App
 {
@@ -8,8 +10,16 @@ namespace CyneRen.App
     /// </summary>
     public class AppContextView : ContextView
     {
+        /// <summary>
+        /// As in a level, the menu's UI needs an EventSystem; one is made only when none is there.
+        /// </summary>
         void Awake()
         {
+            if (FindObjectOfType<EventSystem>() == null)
+            {
+                GameObject obj = new GameObject("EventSystem", typeof(EventSystem));
+                obj.AddComponent<StandaloneInputModule>();
+            }
             context = new AppContext(this);
         }
     }
