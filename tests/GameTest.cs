@@ -23,10 +23,18 @@ namespace CyneRen.Tests
         protected GameTest()
         {
             Environment.SetEnvironmentVariable("CYNEREN_DATA_PATH", dataPath);
+            ResetEngine();
+            UnityEngine.Random.InitState(1);
+        }
+
+        /// <summary>
+        /// No scene, no context, no tween; the host's scenes registered. Saved data stays.
+        /// </summary>
+        protected static void ResetEngine()
+        {
             Engine.Reset();
             DOTween.KillAll();
             Scenes.Register();
-            UnityEngine.Random.InitState(1);
         }
 
         public virtual void Dispose()

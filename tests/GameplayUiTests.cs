@@ -13,7 +13,6 @@ using CyneRen.Gameplay.Violations;
 using CyneRen.Gameplay.Violations.SpawnTime;
 using CyneRen.GameState;
 using CyneRen.Score;
-using DG.Tweening;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
@@ -35,9 +34,7 @@ namespace CyneRen.Tests
 
         protected static void Restart(string scene)
         {
-            Engine.Reset();
-            DOTween.KillAll();
-            Scenes.Register();
+            ResetEngine();
             Load(scene);
         }
 
