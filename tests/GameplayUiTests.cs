@@ -216,7 +216,7 @@ namespace CyneRen.Tests
         [Fact]
         public void TimerRunsDownWhileObservingAndAWrongVerdictCostsThePenaltyUntilTimeOut()
         {
-            PlayFromApp(1);
+            Load("Level1");
             IGameplayTimer timer = Get<IGameplayTimer>();
             IGameplayStateProvider states = Get<IGameplayStateProvider>();
             Engine.Wait(1);

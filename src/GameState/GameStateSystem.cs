@@ -62,6 +62,7 @@ namespace CyneRen.GameState
       LevelData level = configurationData.Levels.Values.FirstOrDefault(l => l.name == routineRunner.GameObject.scene.name);
       if (level != null)
       {
+        loadedLevelSceneName = level.name;
         SelectLevel(level.LevelNo);
       }
     }
@@ -115,7 +116,7 @@ namespace CyneRen.GameState
       }
 
       // The level is unloaded only after the menu is loaded; its name was recorded when the level
-      // finished loading.
+      // finished loading, or at start for a level started from its own scene.
       AsyncOperation sceneUnloadOp = SceneManager.UnloadSceneAsync(loadedLevelSceneName);
       while (!sceneUnloadOp.isDone)
       {
