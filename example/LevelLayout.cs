@@ -108,8 +108,8 @@ namespace CyneRen.Example
             NavigationPath laneChange12 = MakePath(paths, "LaneChange1-2", new Vector3(-50, 0, -2), new Vector3(-44, 0, -5));
             NavigationPath laneChange21 = MakePath(paths, "LaneChange2-1", new Vector3(-50, 0, -5), new Vector3(-44, 0, -2));
             laneChange12.IsLaneChangePath = laneChange21.IsLaneChangePath = true;
-            NavigationPath turnLeft = MakePath(paths, "TurnNorth", new Vector3(-8, 0, -2), new Vector3(0, 0, -2), new Vector3(2, 0, 2), new Vector3(2, 0, 8));
-            NavigationPath turnLeftOuter = MakePath(paths, "TurnNorthFromOuterLane", new Vector3(-8, 0, -5), new Vector3(0, 0, -5), new Vector3(2, 0, 0), new Vector3(2, 0, 8));
+            NavigationPath turnLeft = MakePath(paths, "TurnNorth", new Vector3(-8, 0, -2), new Vector3(-4, 0, 1), new Vector3(2, 0, 4), new Vector3(2, 0, 8));
+            NavigationPath turnLeftOuter = MakePath(paths, "TurnNorthFromOuterLane", new Vector3(-8, 0, -5), new Vector3(-4, 0, -2), new Vector3(2, 0, 2), new Vector3(2, 0, 8));
             turnLeft.IsTurningPath = turnLeftOuter.IsTurningPath = true;
             turnLeft.SpeedMultiplier = turnLeftOuter.SpeedMultiplier = 0.6f;
             turnLeftOuter.ProbabilityWeight = 0;
@@ -246,6 +246,12 @@ namespace CyneRen.Example
             MakeDetector(spawnTime.gameObject, "Detector", new Vector3(20, 0, -5));
             MakeDetector(spawnTime.gameObject, "Detector", new Vector3(-16, 0, 2));
             MakeDetector(spawnTime.gameObject, "Detector", new Vector3(2, 0, 20));
+            // Inner-lane cars are rolled once more on the approach to the left turn, after they
+            // chose their way and before they would signal.
+            SpawnTimeViolationSystem turnSignal = Make("TurnSignalViolations", systems, Vector3.zero).AddComponent<SpawnTimeViolationSystem>();
+            turnSignal.BreachProbability = 0.5f;
+            turnSignal.Violations = new[] { SpawnTimeViolationSystem.SpawnTimeViolationType.TurningWithoutSignal };
+            MakeDetector(turnSignal.gameObject, "Detector", new Vector3(-21, 0, -2));
 
             Make("IgnoreRedViolations", systems, Vector3.zero).AddComponent<IgnoreRedVehicleViolationSystem>().BreachProbability = 0.3f;
             Make("IgnorePriorityViolations", systems, Vector3.zero).AddComponent<IgnorePriorityVehiclesViolationSystem>().BreachProbability = 1;

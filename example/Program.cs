@@ -91,7 +91,15 @@ namespace CyneRen.Example
                     IT_Gesture.Pinch(float.Parse(words[1], CultureInfo.InvariantCulture));
                     break;
                 case "show":
-                    Console.Write(Show(words.Length > 1 ? Find(argument) : null));
+                    GameObject shown = words.Length > 1 ? Find(argument) : null;
+                    if (words.Length > 1 && shown == null)
+                    {
+                        Console.WriteLine("No active object " + argument);
+                    }
+                    else
+                    {
+                        Console.Write(Show(shown));
+                    }
                     break;
                 default:
                     Console.WriteLine("Unknown command " + words[0]);

@@ -273,20 +273,23 @@ namespace CyneRen.Tests
         }
 
         [Fact]
-        public void VehiclesFollowOnlyWeightedLinksAndNextPathAcceptsOnlyALinkedPath()
+        public void VehiclesFollowOnlyWeightedLinksSignalTheirTurnAndNextPathAcceptsOnlyALinkedPath()
         {
             Load("Level1");
             Roads.Breach(0);
             var driven = new HashSet<string>();
+            bool signalledLeft = false;
             RunUntil(() =>
             {
                 foreach (VehicleNavigator vehicle in Roads.All<VehicleNavigator>())
                 {
                     driven.Add(vehicle.CurrentPath.name);
+                    signalledLeft |= vehicle.CurrentPath.name == "TurnNorth" && vehicle.GetComponent<Vehicle>().TurnSignal == Vehicle.TurnSignalLeft;
                 }
                 return driven.Contains("TurnNorth") && driven.Contains("East1-Junction") && driven.Contains("East2-Exit");
             }, 40);
             Assert.Empty(driven.Intersect(new[] { "UTurn", "Parking", "Pavement", "WrongWay", "TurnNorthFromOuterLane" }));
+            Assert.True(signalledLeft);
 
             VehicleNavigator navigator = null;
             RunUntil(() => (navigator = Roads.All<VehicleNavigator>().FirstOrDefault(v => v.CurrentPath.Links.Count > 1)) != null, 10);
