@@ -342,8 +342,8 @@ namespace CyneRen.Example
             MakeUI("LevelName", canvas, typeof(Text)).AddComponent<LevelNameView>();
             MakeUI("CurrentScore", canvas, typeof(Text)).AddComponent<ScoreView>();
             MakeUI("CumulativeScore", canvas, typeof(Text)).AddComponent<ScoreView>().CumulativeScore = true;
-            MakeToggle<MusicControlView>(canvas, "MusicToggle", "music-label");
-            MakeToggle<SoundControlView>(canvas, "SoundToggle", "sound-label");
+            MakeToggle<MusicControlView>(canvas, "MusicToggle", "music-label", "music");
+            MakeToggle<SoundControlView>(canvas, "SoundToggle", "sound-label", "sound");
 
             GameObject pause = MakeUI("PauseMenu", canvas);
             GameObject pauseBackground = MakeUI("PauseBackground", pause, typeof(Image));
@@ -431,9 +431,10 @@ namespace CyneRen.Example
             return button.GetComponent<Button>();
         }
 
-        private static void MakeToggle<T>(GameObject parent, string name, string labelKey) where T : Component
+        private static void MakeToggle<T>(GameObject parent, string name, string labelKey, string art) where T : Component
         {
-            Button(parent, name, labelKey).gameObject.AddComponent<T>();
+            Button(parent, name, labelKey).gameObject.AddComponent<T>().GetComponent<ToggleButton>()
+                .Set("onSprite", Art(art + "-on")).Set("offSprite", Art(art + "-off"));
         }
 
         private static Sprite Art(string name)

@@ -151,15 +151,17 @@ namespace CyneRen.Tests
         }
 
         [Fact]
-        public void MusicAndSoundTogglesFlipTheSettingsAndSaveThem()
+        public void MusicAndSoundTogglesFlipTheSettingsShowThemAndSaveThem()
         {
             Load("Level1");
             IAudioSettingsManager audio = Get<IAudioSettingsManager>();
             Assert.True(audio.MusicOn && audio.SoundOn);
+            Assert.Equal("Art/UI/music-on", Sprite("MusicToggle"));
 
             Click("MusicToggle");
             Assert.False(audio.MusicOn);
             Assert.True(audio.SoundOn);
+            Assert.Equal("Art/UI/music-off", Sprite("MusicToggle"));
             Click("SoundToggle");
             Click("MusicToggle");
             Assert.True(audio.MusicOn);
@@ -168,6 +170,13 @@ namespace CyneRen.Tests
             Restart("Level1");
             Assert.True(Get<IAudioSettingsManager>().MusicOn);
             Assert.False(Get<IAudioSettingsManager>().SoundOn);
+            Assert.Equal("Art/UI/music-on", Sprite("MusicToggle"));
+            Assert.Equal("Art/UI/sound-off", Sprite("SoundToggle"));
+        }
+
+        private static string Sprite(string name)
+        {
+            return Find(name).GetComponent<Image>().sprite.name;
         }
 
         [Fact]
