@@ -71,6 +71,13 @@ public class RtsCameraTouch : MonoBehaviour {
 	    IT_Gesture.onPinchE += OnPinchUpdate;
     }
 
+    // The gesture events are static, so they would keep a destroyed camera's handlers.
+    void OnDestroy()
+    {
+	    IT_Gesture.onDraggingE -= OnDragUpdate;
+	    IT_Gesture.onPinchE -= OnPinchUpdate;
+    }
+
     private void OnDragUpdate(DragInfo draginfo)
     {
 	    if (!AllowMove)

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using CyneRen.Configuration;
 using CyneRen.Example;
 using CyneRen.Gameplay;
@@ -319,12 +320,15 @@ namespace CyneRen.Tests
         }
 
         [Fact]
-        public void LandmarkPinShowsItsInfoAndPaysOnceWhileObserving()
+        public void LandmarkPinBobsInPlaceShowsItsInfoAndPaysOnceWhileObserving()
         {
+            Roads.Change(() => Roads.Get<RectTransform>("LandmarkPin").anchoredPosition = new Vector2(0, 40));
             Load("Level1");
             Click("LandmarkPin");
             Assert.Equal(GameplayState.Initialisation, State);
             Observe();
+            Engine.Wait(0.5f);
+            Assert.InRange(Roads.Get<RectTransform>("LandmarkPin").anchoredPosition.y, 39, 40);
 
             Click("LandmarkPin");
             Assert.Equal(GameplayState.DisplayLandmarkInfo, State);
@@ -424,6 +428,10 @@ namespace CyneRen.Tests
             IT_Gesture.Drag(new Vector2(20, 0));
             Engine.Run(5);
             Assert.Equal(focus, camera.LookAt);
+
+            SceneManager.LoadScene("Menu");
+            Engine.Step();
+            Assert.Null(typeof(IT_Gesture).GetField("onDraggingE", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null));
         }
 
         [Fact]

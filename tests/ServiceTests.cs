@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using CyneRen.Audio;
@@ -9,7 +10,9 @@ using CyneRen.Gifts;
 using CyneRen.Language;
 using CyneRen.PersistentData;
 using CyneRen.Player;
+using CyneRen.Integration;
 using CyneRen.Score;
+using strange.extensions.context.api;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -151,6 +154,22 @@ namespace CyneRen.Tests
         }
 
         [Fact]
+        public void LevelsAndGiftsSavedProtectedReadBackFromTheEncryptedStore()
+        {
+            Load("App");
+            var data = new PlayerPrefsPersistentDataSystem();
+            var game = new GameStateSystem(data, Get<ConfigurationData>(), Get<IRoutineRunner>());
+            game.LevelStates[1].SafetyValue = 7;
+            game.SaveLevelStates();
+            var gifts = new GiftsService(data, Get<IBackEndClient>(), Get<IRoutineRunner>());
+            RunUntil(() => gifts.Gifts.All(g => File.Exists(g.ImageFile)), 1);
+            gifts.Save();
+
+            Assert.Equal(7, new GameStateSystem(data, Get<ConfigurationData>(), Get<IRoutineRunner>()).LevelStates[1].SafetyValue);
+            Assert.All(new GiftsService(data, Get<IBackEndClient>(), Get<IRoutineRunner>()).Gifts, g => Assert.True(File.Exists(g.ImageFile)));
+        }
+
+        [Fact]
         public void MusicAndSoundTogglesFlipTheSettingsShowThemAndSaveThem()
         {
             Load("Level1");
@@ -248,7 +267,7 @@ namespace CyneRen.Tests
         }
 
         [Fact]
-        public void RewardsScaleByCityOrderLandmarksPayOnceAndSpendingNeedsMoreThanTheAmount()
+        public void RewardsScaleByCityOrderLandmarksPayOnceAndSpendingNeedsTheAmount()
         {
             Load("App");
             IScoreManager score = Get<IScoreManager>();
@@ -265,7 +284,7 @@ namespace CyneRen.Tests
             score.SaveCumulativeScore();
             Assert.Equal(420, score.CumulativeScore);
             Assert.Equal(0, score.CurrentScore);
-            Assert.False(score.SpendCumulativeScore(420));
+            Assert.False(score.SpendCumulativeScore(421));
             Assert.True(score.SpendCumulativeScore(419));
             Assert.Equal(1, score.CumulativeScore);
 
@@ -275,8 +294,29 @@ namespace CyneRen.Tests
             Assert.Equal(1, score.CumulativeScore);
             score.RewardLandmarkView("tower");
             Assert.Equal(0, score.CurrentScore);
-            score.ResetCumulativeScore();
+            Assert.True(score.SpendCumulativeScore(1));
             Assert.Equal(0, score.CumulativeScore);
+        }
+
+        [Fact]
+        public void CumulativeScoreKeepsItsWeekAcrossRestartsAndResetsOnceANewWeekBegins()
+        {
+            DateTime weekStart = DateTime.Now.PreviousDayOfWeek(DayOfWeek.Tuesday);
+            Func<DateTime> since = () => DateTime.Parse(PlayerPrefs.GetString("ScoreAccumulatedSince"), CultureInfo.InvariantCulture);
+            Load("App");
+            Get<IGameStateManager>().SelectLevel(1);
+            Get<IScoreManager>().RewardViolaionCatch();
+            Get<IScoreManager>().SaveCumulativeScore();
+            Restart("App");
+            Get<IScoreManager>().SaveCumulativeScore();
+            Assert.Equal(weekStart, since());
+            Assert.Equal(10, Get<IScoreManager>().CumulativeScore);
+
+            PlayerPrefs.SetString("ScoreAccumulatedSince", weekStart.AddDays(-1).ToString(CultureInfo.InvariantCulture));
+            PlayerPrefs.Save();
+            Restart("App");
+            Assert.Equal(0, Get<IScoreManager>().CumulativeScore);
+            Assert.Equal(weekStart, since());
         }
 
         [Fact]

@@ -8,6 +8,7 @@ using CyneRen.Gameplay.Actors;
 using CyneRen.Gameplay.Traffic;
 using CyneRen.Gameplay.Violations;
 using CyneRen.Gameplay.Violations.SpawnTime;
+using SWS;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
@@ -316,6 +317,36 @@ namespace CyneRen.Tests
             RunUntil(() => vehicle.transform.position != stop, 20);
             Assert.Equal(Signal.GREEN, group.CurrentSignal);
             RunUntil(() => vehicle.CurrentPath.name == "North-Junction", 5);
+        }
+
+        [Fact]
+        public void VehicleWaitsForRoomOnItsNextPathAndIsNotToldToStopForPedestriansWhereThereAreNone()
+        {
+            Load("Level1");
+            Roads.Breach(0);
+            NavigationPath next = Roads.Get<NavigationPath>("East2-3");
+            VehicleNavigator blocker = Roads.All<VehicleNavigator>()[0];
+            blocker.SwitchPath(next);
+            blocker.enabled = false;
+            blocker.GetComponent<splineMove>().ChangeSpeed(0);
+
+            var hooked = new HashSet<VehicleNavigator>();
+            var told = new List<VehicleNavigator>();
+            for (int frame = 0; frame < 500; frame++)
+            {
+                foreach (VehicleNavigator vehicle in Roads.All<VehicleNavigator>().Where(hooked.Add))
+                {
+                    vehicle.WillStopForPedestrian += navigator =>
+                    {
+                        told.Add(navigator);
+                        navigator.IgnorePedestrian = true;
+                    };
+                }
+                Engine.Step();
+            }
+            Assert.Empty(told);
+            Assert.Same(blocker, next.Occupiers.Last());
+            Assert.Contains(Roads.All<VehicleNavigator>(), v => v.CurrentPath.name == "East2-2" && v.CurrentSpeed == 0);
         }
 
         [Fact]

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using CyneRen.Configuration;
 using CyneRen.Gameplay.Actors;
@@ -16,6 +17,7 @@ using CyneRen.Gameplay.Violations.PedestrianWalksOnRoad;
 using CyneRen.Gameplay.Violations.SpawnTime;
 using CyneRen.Gameplay.Violations.TurningFromOuterLane;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 using Kind = CyneRen.Gameplay.Violations.SpawnTime.SpawnTimeViolationSystem.SpawnTimeViolationType;
 using Signal = CyneRen.Gameplay.Traffic.Signal;
@@ -233,6 +235,7 @@ namespace CyneRen.Tests
             Assert.Equal(0.5f, follower.FollowingDistanceMultiplier);
             Vehicle shoulder = Next<DrivingOnSafetyLaneBehaviour>(Kind.DrivingOnSafetyLane).GetComponent<Vehicle>();
             Vehicle drunk = Next<DrunkDriverBehaviour>(Kind.DrunkDriver).GetComponent<Vehicle>();
+            signals.TurnSignal = Vehicle.TurnSignalLeft;
 
             brakes.RemoveViolation(ViolationType.BrakeLightFault);
             horn.RemoveViolation(ViolationType.IllegalHorn);
@@ -254,6 +257,39 @@ namespace CyneRen.Tests
             Assert.Equal(1, follower.FollowingDistanceMultiplier);
             Assert.True(shoulder == null && drunk == null);
             Assert.All(new Component[] { brakes, horn, rider, smoker, signals, weaver, follower }, vehicle => Assert.Null(vehicle.GetComponent<ViolationBehaviour>()));
+
+            Image indicator = horn.Horn.GetComponent<Horn>().HornIndicatorImage;
+            Assert.False(indicator.gameObject.activeSelf);
+            horn.StartHorn();
+            RunUntil(() => !indicator.gameObject.activeSelf, 5);
+            RunUntil(() => indicator.gameObject.activeSelf, 5);
+            signals.TurnSignal = Vehicle.TurnSignalLeft;
+            Assert.True(signals.TurnSignalLightLeft.activeSelf);
+        }
+
+        [Fact]
+        public void ExhaustSmokeOnAVehicleWithoutASmokeObjectComesAndGoesWithoutAnError()
+        {
+            Load("Level1");
+            Roads.Breach(0);
+            MotorVehicle vehicle = Roads.All<MotorVehicle>()[0];
+            vehicle.ExhaustSmoke = null;
+            TextWriter console = Console.Out;
+            var output = new StringWriter();
+            Console.SetOut(output);
+            try
+            {
+                vehicle.gameObject.AddComponent<ExhaustSmokeBehaviour>();
+                Engine.Step();
+                vehicle.RemoveViolation(ViolationType.ExhaustSmoke);
+                Engine.Step();
+            }
+            finally
+            {
+                Console.SetOut(console);
+            }
+            Assert.False(vehicle.HasViolation(ViolationType.ExhaustSmoke));
+            Assert.DoesNotContain("Error", output.ToString());
         }
 
         [Fact]

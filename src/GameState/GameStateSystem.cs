@@ -32,7 +32,7 @@ namespace CyneRen.GameState
       LevelStates = new Dictionary<int, LevelState>();
 
       // A missing save yields null, so every level starts fresh.
-      var states = persistentDataSystem.DataExists(LevelStatesKey, true) ? persistentDataSystem.Load<LevelStateCollection>(LevelStatesKey, false) : null;
+      var states = persistentDataSystem.DataExists(LevelStatesKey, true) ? persistentDataSystem.Load<LevelStateCollection>(LevelStatesKey, true) : null;
       if (states != null)
       {
         foreach (LevelState state in states.LevelStates)

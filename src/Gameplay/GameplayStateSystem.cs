@@ -86,6 +86,12 @@ namespace CyneRen.Gameplay
         {
             State = temporaryState;
 
+            // Entering the state it is already in stops nothing, so a pending switch is stopped here.
+            if (temporaryStateCoroutine != null)
+            {
+                routineRunner.StopCoroutine(temporaryStateCoroutine);
+            }
+
             temporaryStateCoroutine = routineRunner.StartCoroutine(TemporaryStateTimer(duration, finalState));
         }
 

@@ -27,7 +27,7 @@ namespace CyneRen.Gifts
       this.routineRunner = routineRunner;
 
       // The cached catalogue shows at once; the back end list replaces it if connected.
-      GiftCollection giftCollection = this.persistentDataSystem.DataExists(GiftsKey, true) ? this.persistentDataSystem.Load<GiftCollection>(GiftsKey, false) : null;
+      GiftCollection giftCollection = this.persistentDataSystem.DataExists(GiftsKey, true) ? this.persistentDataSystem.Load<GiftCollection>(GiftsKey, true) : null;
       Gifts = giftCollection != null ? giftCollection.Gifts.ToList() : new List<Gift>();
 
       // Offline, only the cached list is available and OnGiftsLoaded is never raised.

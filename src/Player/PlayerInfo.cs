@@ -19,9 +19,9 @@ namespace CyneRen.Player
 		{
 			get
 			{
-				// Only the empty string counts as missing here, so a null Name passes, while a
-				// null Email fails because MailAddress throws.
-				var isValid = Name != string.Empty;
+				// A null or empty field counts as missing; a null Email fails because MailAddress
+				// throws.
+				var isValid = !string.IsNullOrEmpty(Name);
 
 				try
 				{
@@ -32,12 +32,12 @@ namespace CyneRen.Player
 					isValid = false;
 				}
 
-				if (Phone == string.Empty)
+				if (string.IsNullOrEmpty(Phone))
 				{
 					isValid = false;
 				}
 
-				if (Address == string.Empty)
+				if (string.IsNullOrEmpty(Address))
 				{
 					isValid = false;
 				}

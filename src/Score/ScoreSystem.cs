@@ -9,6 +9,7 @@
 using System;
 using System.Collections;
 using System.Globalization;
+using System.Linq;
 using CyneRen.Configuration;
 using CyneRen.GameState;
 using CyneRen.PersistentData;
@@ -28,7 +29,8 @@ namespace CyneRen.Score
 		const string CumulativeScoreKey = "CumulativeScore";
 
 		/// <summary>
-		/// Set only by ResetCumulativeScore and saved as an invariant-culture string.
+		/// Loaded at start (this week's start when none is saved), set by ResetCumulativeScore and
+		/// saved as an invariant-culture string.
 		/// </summary>
 		DateTime scoreAccumulatedSince;
 		const string ScoreAccumulatedSinceKey = "ScoreAccumulatedSince";
@@ -61,6 +63,10 @@ namespace CyneRen.Score
 				? persistentDataSystem.Load<int>(CumulativeScoreKey, true)
 				: 0;
 
+			scoreAccumulatedSince = persistentDataSystem.DataExists(ScoreAccumulatedSinceKey, true)
+				? DateTime.Parse(persistentDataSystem.Load<string>(ScoreAccumulatedSinceKey, true), CultureInfo.InvariantCulture)
+				: DateTimeExtensions.PreviousDayOfWeek(DateTime.Now, ScoreWeekStartDay);
+
 			routineRunner.StartCoroutine(HandleScoreValidity());
 		}
 
@@ -84,9 +90,8 @@ namespace CyneRen.Score
 		{
 			if (gameStateManager.SelectedLevel != null)
 			{
-				// Contains tests the joined string for a substring, so a name that appears inside
-				// a stored name is treated as already viewed.
-				if (!landmarksViewed.Contains(landmarkName))
+				// Compares whole names, so a name that appears inside a stored name still pays.
+				if (!landmarksViewed.Split(',').Contains(landmarkName))
 				{
 					var cityOrder = configurationData.Levels[gameStateManager.SelectedLevel.LevelNo].City.Order;
 					// A landmark pays ten times a catch, e.g. Order 3 gives 300.
@@ -108,9 +113,8 @@ namespace CyneRen.Score
 		/// </summary>
 		public bool SpendCumulativeScore(int spendingAmount)
 		{
-			// The test is strictly greater, so with 100 banked, spending 100 returns false and
-			// spending 99 leaves 1.
-			if (CumulativeScore > spendingAmount)
+			// With 100 banked, spending 100 leaves 0 and spending 101 returns false.
+			if (CumulativeScore >= spendingAmount)
 			{
 				CumulativeScore -= spendingAmount;
 				// Persists the reduced total and also adds and clears CurrentScore.
@@ -157,9 +161,9 @@ namespace CyneRen.Score
 			while (true)
 			{
 				var now = DateTime.Now;
-				// Fires only when a poll lands on 00:00:00 of the start day in local time; the
-				// one-second wait sets how often it polls.
-				if (now.DayOfWeek == ScoreWeekStartDay && now.Hour == 0 && now.Minute == 0 && now.Second == 0)
+				// Fires once the week in local time began after the accumulation start, so a poll
+				// that skips 00:00:00 of the start day, or a closed app, still resets on the next one.
+				if (DateTimeExtensions.PreviousDayOfWeek(now, ScoreWeekStartDay) > scoreAccumulatedSince)
 				{
 					ResetCumulativeScore();
 				}

@@ -104,14 +104,14 @@ namespace GameSparks.Core
                 }
             }
 
-            // The player's details are checked by the rules of the game's PlayerInfo.IsValid: only
-            // an empty name, phone or address is missing, and the e-mail must be an address.
+            // The player's details are checked by the rules of the game's PlayerInfo.IsValid: a
+            // null or empty name, phone or address is missing, and the e-mail must be an address.
             GSData errors = new GSData();
             if (gift == null)
             {
                 errors.Add("giftCode", "No gift has the code '" + giftCode + "'.");
             }
-            if (name == string.Empty)
+            if (string.IsNullOrEmpty(name))
             {
                 errors.Add("name", "The name is missing.");
             }
@@ -119,11 +119,11 @@ namespace GameSparks.Core
             {
                 errors.Add("email", "The e-mail address is missing or not valid.");
             }
-            if (phone == string.Empty)
+            if (string.IsNullOrEmpty(phone))
             {
                 errors.Add("phone", "The phone number is missing.");
             }
-            if (address == string.Empty)
+            if (string.IsNullOrEmpty(address))
             {
                 errors.Add("address", "The address is missing.");
             }

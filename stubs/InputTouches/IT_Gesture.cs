@@ -1,6 +1,5 @@
 // Stand-in for Input.Touches (IT_Gesture), the touch-gesture library: the host raises drags and pinches
-// with IT_Gesture.Drag and IT_Gesture.Pinch; listeners on destroyed objects are dropped.
-using System;
+// with IT_Gesture.Drag and IT_Gesture.Pinch.
 using UnityEngine;
 
 public class DragInfo
@@ -27,24 +26,11 @@ public static class IT_Gesture
 
     public static void Drag(Vector2 delta)
     {
-        onDraggingE = Alive(onDraggingE);
         if (onDraggingE != null) onDraggingE(new DragInfo(delta));
     }
 
     public static void Pinch(float magnitude)
     {
-        onPinchE = Alive(onPinchE);
         if (onPinchE != null) onPinchE(new PinchInfo(magnitude));
-    }
-
-    private static T Alive<T>(T handlers) where T : Delegate
-    {
-        if (handlers == null) return null;
-        foreach (Delegate d in handlers.GetInvocationList())
-        {
-            var owner = d.Target as UnityEngine.Object;
-            if (!ReferenceEquals(owner, null) && owner == null) handlers = (T)Delegate.Remove(handlers, d);
-        }
-        return handlers;
     }
 }

@@ -166,7 +166,11 @@ namespace UnityEngine
         internal static void AwakeComponent(Component c)
         {
             c.awoken = true;
-            if (c is MonoBehaviour mb) Messages.Send(mb, Messages.For(mb).Awake, null);
+            if (c is MonoBehaviour mb)
+            {
+                Messages.Send(mb, Messages.For(mb).Awake, null);
+                if (mb.enabledValue && !mb.destroyed) Messages.Send(mb, Messages.For(mb).OnEnable, null);
+            }
         }
 
         /// <summary>Awakes the components not yet awoken, depth first, parents before children.</summary>
@@ -193,8 +197,9 @@ namespace UnityEngine
             if (nowActive)
             {
                 if (!IsLive(go)) return;
-                AwakenTree(go);
+                // Components awoken before get OnEnable here; those awoken now get it after Awake.
                 NotifyEnabled(go, true);
+                AwakenTree(go);
             }
             else
             {
@@ -435,7 +440,7 @@ namespace UnityEngine
     {
         private static readonly Dictionary<Type, Messages> cache = new Dictionary<Type, Messages>();
 
-        internal MethodInfo Awake, Start, Update, OnDestroy, OnTriggerEnter, OnTriggerExit, OnMouseDown;
+        internal MethodInfo Awake, OnEnable, OnDisable, Start, Update, OnDestroy, OnTriggerEnter, OnTriggerExit, OnMouseDown;
 
         internal static Messages For(MonoBehaviour mb)
         {
@@ -448,6 +453,8 @@ namespace UnityEngine
             m = new Messages
             {
                 Awake = Find(type, "Awake", null),
+                OnEnable = Find(type, "OnEnable", null),
+                OnDisable = Find(type, "OnDisable", null),
                 Start = Find(type, "Start", null),
                 Update = Find(type, "Update", null),
                 OnDestroy = Find(type, "OnDestroy", null),

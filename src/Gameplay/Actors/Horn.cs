@@ -28,11 +28,19 @@ namespace CyneRen.Gameplay.Actors
         [Range(3f, 10f)]
         public float MaxHornInterval;
 
-        private void Start()
+        /// <summary>
+        /// Runs on every activation, since deactivating the horn object ends the loop.
+        /// </summary>
+        private void OnEnable()
         {
             hornAudio = gameObject.GetComponent<AudioSource>();
 
             StartCoroutine(HornLoop());
+        }
+
+        private void OnDisable()
+        {
+            StopHorn();
         }
 
         private void BlowHorn()
@@ -50,8 +58,8 @@ namespace CyneRen.Gameplay.Actors
 
         private IEnumerator HornLoop()
         {
-            // The loop checks enabled only between cycles. Disabling the component stops the horn
-            // after the current wait ends.
+            // The loop checks enabled only between cycles. Disabling the component silences the
+            // horn at once (OnDisable), and the loop ends after the current wait.
             while (enabled)
             {
                 BlowHorn();

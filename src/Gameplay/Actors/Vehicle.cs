@@ -166,11 +166,13 @@ namespace CyneRen.Gameplay.Actors
             }
             set
             {
-                // Values outside 0 to 3 are ignored. Only one blink coroutine runs at a time.
+                // Values outside 0 to 3 are ignored. Only one blink coroutine runs at a time, and
+                // one starts only when it will blink, since one that ends at once would leave its
+                // handle stored.
                 if(0 <= value && value <= 3)
                 {
                     turnSignal = value;
-                    if(turnSignalControlCoroutine == null)
+                    if(turnSignalControlCoroutine == null && TurnSignalLightsEnabled && value != TurnSignalNone)
                     {
                         turnSignalControlCoroutine = StartCoroutine(TurnSignalControl());
                     }

@@ -23,7 +23,8 @@ namespace CyneRen.Gameplay.Landmarks
 		public override void Init ()
 		{
 			GetComponent<Button> ().onClick.AddListener (OnClicked);
-			GetComponent<RectTransform> ().DOAnchorPosY (-1f, 1f).SetLoops (-1, LoopType.Yoyo);
+			RectTransform rectTransform = GetComponent<RectTransform> ();
+			rectTransform.DOAnchorPosY (rectTransform.anchoredPosition.y - 1f, 1f).SetLoops (-1, LoopType.Yoyo);
 		}
 
 		private void OnClicked ()

@@ -87,7 +87,10 @@ namespace CyneRen.Gameplay.Traffic
             // Check crossing path is ready to cross
             if (crossingPath.ControllerSignalGroup != null)
             {
-                InvokeOnStoppedForRed();
+                if (!IgnoreRed && crossingPath.ControllerSignalGroup.CurrentSignal != Signal.GREEN)
+                {
+                    InvokeOnStoppedForRed();
+                }
 
                 // Against a red the pedestrian waits 0.5 s and then keeps rechecking every 0.5 s
                 // until green; IgnoreRed or a green skips the wait.
@@ -149,9 +152,11 @@ namespace CyneRen.Gameplay.Traffic
                 }
             }
 
-            // Resume runs even when the pause came from gameplay pausing, so the coroutine can end
-            // a paused state early.
-            mover.Resume();
+            // While gameplay is paused the mover stays paused; unpausing resumes it.
+            if (!Paused)
+            {
+                mover.Resume();
+            }
         }
 
         /// <summary>

@@ -211,8 +211,8 @@ namespace CyneRen.Gameplay.Traffic
                             conflictingLocale.Occupiers.FindAll(occupier => (occupier is PedestrianNavigator)).ForEach(navigator => occupierPedestrians.Add((PedestrianNavigator)navigator));
                         }
 
-                        // If there is no occupier vehicle, stop for pedestrians
-                        if (occupierVehicles.Count == 0)
+                        // If there is no occupier vehicle but pedestrians, stop for pedestrians
+                        if (occupierVehicles.Count == 0 && occupierPedestrians.Count > 0)
                         {
                             // If all the occupier pedestrians are crossing, give priority to vehicle if it will not ignore.
                             if (occupierPedestrians.All(pedestrian => pedestrian.CheckingRoadToCross))

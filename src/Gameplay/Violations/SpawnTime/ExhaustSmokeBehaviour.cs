@@ -29,9 +29,8 @@ namespace CyneRen.Gameplay.Violations.SpawnTime
     {
       base.OnDestroy();
 
-      // Only reached after Start has run; the smoke object is not null-checked here, unlike in
-      // Start.
-      if (vehicle != null)
+      // Only reached after Start has run, and only for a vehicle with a smoke object.
+      if (vehicle != null && vehicle.ExhaustSmoke != null)
       {
         vehicle.ExhaustSmoke.SetActive(false);
       }
