@@ -79,6 +79,25 @@ namespace CyneRen.Tests
         }
 
         /// <summary>
+        /// What the action prints on standard output.
+        /// </summary>
+        protected static string Printed(Action action)
+        {
+            TextWriter console = Console.Out;
+            var output = new StringWriter();
+            Console.SetOut(output);
+            try
+            {
+                action();
+            }
+            finally
+            {
+                Console.SetOut(console);
+            }
+            return output.ToString();
+        }
+
+        /// <summary>
         /// Runs frames until the condition holds, failing after the given game time.
         /// </summary>
         protected static void RunUntil(Func<bool> condition, float seconds = 120)

@@ -201,25 +201,16 @@ namespace CyneRen.Tests
         [Fact]
         public void AppMixerSwitchesSnapshotsWhenALevelsTogglesAreClicked()
         {
-            TextWriter console = Console.Out;
-            var output = new StringWriter();
-            Console.SetOut(output);
-            try
-            {
-                PlayFromApp(1);
-                Assert.Contains("Audio mixer snapshot MusicOn now holds", output.ToString());
-                output.GetStringBuilder().Clear();
+            Assert.Contains("Audio mixer snapshot MusicOn now holds", Printed(() => PlayFromApp(1)));
 
+            string output = Printed(() =>
+            {
                 Click("MusicToggle");
                 Click("SoundToggle");
                 Engine.Run(2);
-            }
-            finally
-            {
-                Console.SetOut(console);
-            }
-            Assert.Contains("Audio mixer snapshot MusicOff now holds", output.ToString());
-            Assert.Contains("Audio mixer snapshot SoundOff now holds", output.ToString());
+            });
+            Assert.Contains("Audio mixer snapshot MusicOff now holds", output);
+            Assert.Contains("Audio mixer snapshot SoundOff now holds", output);
         }
 
         [Fact]

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using CyneRen.Configuration;
 using CyneRen.Gameplay.Actors;
@@ -274,22 +273,15 @@ namespace CyneRen.Tests
             Roads.Breach(0);
             MotorVehicle vehicle = Roads.All<MotorVehicle>()[0];
             vehicle.ExhaustSmoke = null;
-            TextWriter console = Console.Out;
-            var output = new StringWriter();
-            Console.SetOut(output);
-            try
+            string output = Printed(() =>
             {
                 vehicle.gameObject.AddComponent<ExhaustSmokeBehaviour>();
                 Engine.Step();
                 vehicle.RemoveViolation(ViolationType.ExhaustSmoke);
                 Engine.Step();
-            }
-            finally
-            {
-                Console.SetOut(console);
-            }
+            });
             Assert.False(vehicle.HasViolation(ViolationType.ExhaustSmoke));
-            Assert.DoesNotContain("Error", output.ToString());
+            Assert.DoesNotContain("Error", output);
         }
 
         [Fact]
