@@ -78,22 +78,21 @@ public class RtsCameraTouch : MonoBehaviour {
 	    IT_Gesture.onPinchE -= OnPinchUpdate;
     }
 
-    private void OnDragUpdate(DragInfo draginfo)
+    private void OnDragUpdate(DragInfo dragInfo)
     {
 	    if (!AllowMove)
 		    return;
 	    
 	    float dragModifier = DragSpeedModifier*moveCameraDistanceModifier;
-	    _moveXSpeed += draginfo.delta.x/IT_Gesture.GetDPIFactor()*dragModifier;
-	    _moveZSpeed += draginfo.delta.y/IT_Gesture.GetDPIFactor()*dragModifier;
+	    _moveXSpeed += dragInfo.delta.x/IT_Gesture.GetDPIFactor()*dragModifier;
+	    _moveZSpeed += dragInfo.delta.y/IT_Gesture.GetDPIFactor()*dragModifier;
     }
 
     private void Pan()
     {
-        Vector3 vectorSpeed = new Vector3(_moveXSpeed, 0, _moveZSpeed);
-        // The speeds are negated so the view moves against the drag direction. The y part is
-        // always 0, so no vertical movement is added.
-        _rtsCamera.AddToPosition(-vectorSpeed.x, -vectorSpeed.y, -vectorSpeed.z);
+        // The speeds are negated so the view moves against the drag direction, with no vertical
+        // movement.
+        _rtsCamera.AddToPosition(-_moveXSpeed, 0, -_moveZSpeed);
         
         // Decays the speed each frame: a coefficient of 0.5 halves it on every Update, and 0 stops
         // it at once.
@@ -101,12 +100,12 @@ public class RtsCameraTouch : MonoBehaviour {
         _moveZSpeed *= MoveInertiaCoefficient;
     }
 
-    private void OnPinchUpdate(PinchInfo pi)
+    private void OnPinchUpdate(PinchInfo pinchInfo)
     {
 	    if (!AllowZoom)
 		    return;
 	    
-	    _zoomSpeed += pi.magnitude / IT_Gesture.GetDPIFactor() * ZoomSpeedModifier;
+	    _zoomSpeed += pinchInfo.magnitude / IT_Gesture.GetDPIFactor() * ZoomSpeedModifier;
     }
     
     private void Zoom()

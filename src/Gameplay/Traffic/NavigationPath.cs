@@ -107,8 +107,8 @@ namespace CyneRen.Gameplay.Traffic
 
 		public NavigationPath GetPriorityPathLink ()
 		{
-			var hasPriorityLinks = Links.FindAll (l => l.IsPriorityPath);
-			return hasPriorityLinks.Count > 0 ? hasPriorityLinks [Random.Range (0, hasPriorityLinks.Count)] : null;
+			var priorityLinks = Links.FindAll (l => l.IsPriorityPath);
+			return priorityLinks.Count > 0 ? priorityLinks [Random.Range (0, priorityLinks.Count)] : null;
 		}
 
 		[Range (0, 10)]

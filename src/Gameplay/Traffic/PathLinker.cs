@@ -8,13 +8,9 @@ namespace CyneRen.Gameplay.Traffic
 
 		public bool WaypointsAreNeighbour (Vector3 wp1Position, Vector3 wp2Position)
 		{
-			bool neigbours = false;
 			// Distance at or below the radius counts as neighbours; with radius 0.5, points 0.5
 			// apart are neighbours.
-			if ((wp2Position - wp1Position).magnitude <= WaypointNeighbourhoodRadius) {
-				neigbours = true;
-			}
-			return neigbours;
+			return (wp2Position - wp1Position).magnitude <= WaypointNeighbourhoodRadius;
 		}
 
 		private void OnDrawGizmos ()

@@ -377,21 +377,21 @@ namespace CyneRen.Gameplay.Traffic
                 // Occupiers are kept in entry order, so the previous entry is the vehicle ahead.
                 if (vehicleIndex > 0)
                 {
-                    VehicleNavigator nav1 = CurrentPath.Occupiers[vehicleIndex - 1] as VehicleNavigator;
-                    if (nav1 != null)
+                    VehicleNavigator navigatorAhead = CurrentPath.Occupiers[vehicleIndex - 1] as VehicleNavigator;
+                    if (navigatorAhead != null)
                     {
                         // Trigger follow vehicle event
                         if (OnFollowingVehicle != null)
                         {
-                            OnFollowingVehicle(this, nav1);
+                            OnFollowingVehicle(this, navigatorAhead);
                         }
 
-                        float followingPoint1 = FollowingPointOfNavigator(nav1);
+                        float followingPoint = FollowingPointOfNavigator(navigatorAhead);
 
-                        if (DistanceTraveledOnCurrentPath >= followingPoint1)
+                        if (DistanceTraveledOnCurrentPath >= followingPoint)
                         {
                             // Slow down to avoid crashing
-                            targetSpeed = nav1.CurrentSpeed * 0.9f;
+                            targetSpeed = navigatorAhead.CurrentSpeed * 0.9f;
 
                             // Set speed directly to match with other car
                             Mover.ChangeSpeed(targetSpeed);
@@ -399,11 +399,11 @@ namespace CyneRen.Gameplay.Traffic
                         else
                         {
                             // No accident case, slow down according to distance
-                            if (nav1.CurrentSpeed < CurrentSpeed)
+                            if (navigatorAhead.CurrentSpeed < CurrentSpeed)
                             {
                                 // Set target directly to other car's speed
-                                targetSpeed = nav1.CurrentSpeed;
-                                acceleration = AccelerationToTargetSpeedAtDistance(targetSpeed, followingPoint1 - DistanceTraveledOnCurrentPath);
+                                targetSpeed = navigatorAhead.CurrentSpeed;
+                                acceleration = AccelerationToTargetSpeedAtDistance(targetSpeed, followingPoint - DistanceTraveledOnCurrentPath);
                             }
                         }
                     }
@@ -442,15 +442,15 @@ namespace CyneRen.Gameplay.Traffic
                 {
                     float speedDifference = targetSpeed - Mover.speed;
 
-                    Decelerating = speedDifference < 0 ? true : false;
-                    float accelerationBuffer = acceleration * Time.deltaTime;
+                    Decelerating = speedDifference < 0;
+                    float maxSpeedStep = acceleration * Time.deltaTime;
 
                     // Moves speed by at most acceleration times deltaTime per frame, clamped to
                     // between 0 and the path's speed limit, and snaps when within one step.
-                    Mover.ChangeSpeed(Mathf.Abs(speedDifference) < accelerationBuffer ?
+                    Mover.ChangeSpeed(Mathf.Abs(speedDifference) < maxSpeedStep ?
                         targetSpeed :
                         Mathf.Clamp(
-                            Mover.speed + (Mathf.Sign(speedDifference)) * accelerationBuffer,
+                            Mover.speed + (Mathf.Sign(speedDifference)) * maxSpeedStep,
                             0,
                             Speed * SpeedMultiplier * CurrentPath.SpeedMultiplier
                         )
