@@ -166,10 +166,10 @@ namespace CyneRen.Gameplay.Actors
             }
             set
             {
-                // Values outside 0 to 3 are ignored. Only one blink coroutine runs at a time, and
+                // Values outside None to Both are ignored. Only one blink coroutine runs at a time, and
                 // one starts only when it will blink, since one that ends at once would leave its
                 // handle stored.
-                if(0 <= value && value <= 3)
+                if(TurnSignalNone <= value && value <= TurnSignalBoth)
                 {
                     turnSignal = value;
                     if(turnSignalControlCoroutine == null && TurnSignalLightsEnabled && value != TurnSignalNone)

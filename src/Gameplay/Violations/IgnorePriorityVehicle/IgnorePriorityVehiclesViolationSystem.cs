@@ -37,7 +37,7 @@ namespace CyneRen.Gameplay.Violations.IgnorePriorityVehicle
     /// </summary>
     private void OnVehicleFollowingVehicle(VehicleNavigator follower, VehicleNavigator followed)
     {
-      // If a regular vehicle is following a priority vehicle and distance is close, assume violation
+      // If a priority vehicle is following a regular vehicle and distance is close, assume violation
       if (follower.FollowOnlyPriorityPaths && !followed.FollowOnlyPriorityPaths 
         && follower.FollowingPointOfNavigator (followed) - follower.DistanceTraveledOnCurrentPath <= 2f)
       {

@@ -43,7 +43,7 @@ namespace CyneRen.Gameplay.Violations.IgnoreRedVehicle
       {
         passedRed = true;
         vehicle.ToggleBreachEffect (true);
-        TimeoutDuration = 4f;
+        TimeoutDuration = TemporaryBehaviourTimeoutDuration;
       }
     }
 

@@ -63,7 +63,7 @@ namespace CyneRen.Gameplay.Violations.IllegalParking
 
         car.HeadlightsOn = false;
         car.BrakeLightsOn = false;
-        car.TurnSignal = 0;
+        car.TurnSignal = Vehicle.TurnSignalNone;
 
         ExhaustSmokeBehaviour smokeBehaviour = GetComponent<ExhaustSmokeBehaviour> ();
 

@@ -54,7 +54,7 @@ namespace CyneRen.Gameplay.Violations.IllegalUTurn
       {
         turnStarted = true;
         vehicle.ToggleBreachEffect (true);
-        TimeoutDuration = 4f;
+        TimeoutDuration = TemporaryBehaviourTimeoutDuration;
       }
     }
 

@@ -15,10 +15,10 @@ namespace CyneRen.Gameplay.Violations.PedestrianWalksOnRoad
 
     private void Awake()
     {
-      DecisionDetector.OnActorEntered += OnOnActorEnteredDecisionDetector;
+      DecisionDetector.OnActorEntered += OnActorEnteredDecisionDetector;
     }
 
-    private void OnOnActorEnteredDecisionDetector(ActorDetector detector, Actor actor)
+    private void OnActorEnteredDecisionDetector(ActorDetector detector, Actor actor)
     {
       // Offers the crossing only while no car is in the incoming detector.
       if(!IncomingCarsDetector.IsOccupied)

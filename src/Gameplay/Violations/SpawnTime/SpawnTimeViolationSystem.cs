@@ -43,7 +43,7 @@ namespace CyneRen.Gameplay.Violations.SpawnTime
         Configuration.ViolationType violationType = (Configuration.ViolationType)Violations[Random.Range(0, Violations.Length)];
 
         if (violationType == Configuration.ViolationType.IllegalHorn || violationType ==
-Configuration.ViolationType.LoudMusic)
+          Configuration.ViolationType.LoudMusic)
         {
           if (noisyBreachActive)
           {
@@ -54,7 +54,7 @@ Configuration.ViolationType.LoudMusic)
         if (TryApplyBreach(actor, violationType))
         {
           if (violationType == Configuration.ViolationType.IllegalHorn || violationType ==
-Configuration.ViolationType.LoudMusic)
+            Configuration.ViolationType.LoudMusic)
           {
             // Set only when the breach actually applied, since TryApplyBreach may refuse or fail
             // the probability roll.

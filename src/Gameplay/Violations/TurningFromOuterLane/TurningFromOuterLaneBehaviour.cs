@@ -57,7 +57,7 @@ namespace CyneRen.Gameplay.Violations.TurningFromOuterLane
       {
         turnComplete = true;
         vehicle.ToggleBreachEffect(true);
-        TimeoutDuration = ViolationBehaviour.TemporaryBehaviourTimeoutDuration;
+        TimeoutDuration = TemporaryBehaviourTimeoutDuration;
       }
     }
 

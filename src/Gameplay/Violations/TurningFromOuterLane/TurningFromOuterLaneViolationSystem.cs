@@ -26,8 +26,7 @@ namespace CyneRen.Gameplay.Violations.TurningFromOuterLane
     {
       if (TurningAreaDetectors.All(d => !d.IsOccupied))
       {
-        bool breached = TryApplyBreach(actor, ViolationType.TurningFromOuterLane);
-        if (breached)
+        if (TryApplyBreach(actor, ViolationType.TurningFromOuterLane))
         {
           // TryApplyBreach returning true means the component was just added, so GetComponent
           // finds it here.
