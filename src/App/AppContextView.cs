@@ -17,8 +17,7 @@ namespace CyneRen.App
         {
             if (FindObjectOfType<EventSystem>() == null)
             {
-                GameObject obj = new GameObject("EventSystem", typeof(EventSystem));
-                obj.AddComponent<StandaloneInputModule>();
+                new GameObject("EventSystem", typeof(EventSystem)).AddComponent<StandaloneInputModule>();
             }
             context = new AppContext(this);
         }

@@ -11,7 +11,7 @@ using UnityEngine.Serialization;
 
 namespace CyneRen.Audio
 {
-    [RequireComponent(typeof(CyneRen.UI.ToggleButton))]
+    [RequireComponent(typeof(ToggleButton))]
     public class MusicControlView : View
     {
         private ToggleButton toggleButton;

@@ -18,7 +18,7 @@ namespace CyneRen.Audio
             // the first frame.
             this.OnMusicStateUpdated(this.AudioSettingsManager.MusicOn);
 
-            // Listen to AudioManager
+            // Listen to the audio settings manager
             this.AudioSettingsManager.OnMusicStateUpdated += this.OnMusicStateUpdated;
             
             // Listen to the View

@@ -10,7 +10,7 @@ using strange.extensions.signal.impl;
 
 namespace CyneRen.Audio
 {
-    [RequireComponent(typeof(CyneRen.UI.ToggleButton))]
+    [RequireComponent(typeof(ToggleButton))]
     public class SoundControlView : View
     {
         private ToggleButton toggleButton;

@@ -18,7 +18,7 @@ namespace CyneRen.Audio
             // the first frame.
             this.OnSoundStateUpdated(this.AudioSettingsManager.SoundOn);
 
-            // Listen to AudioManager
+            // Listen to the audio settings manager
             this.AudioSettingsManager.OnSoundStateUpdated += this.OnSoundStateUpdated;
             
             // Listen to the View

@@ -15,8 +15,7 @@ namespace CyneRen.Gameplay
         {
             if(FindObjectOfType<EventSystem>() == null)
             {
-                GameObject obj = new GameObject("EventSystem", typeof(EventSystem));
-                obj.AddComponent<StandaloneInputModule>();
+                new GameObject("EventSystem", typeof(EventSystem)).AddComponent<StandaloneInputModule>();
             }
             context = new GameplayContext(this);
         }

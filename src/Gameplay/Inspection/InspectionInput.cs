@@ -37,11 +37,11 @@ namespace CyneRen.Gameplay.Inspection
 
         public bool Visible
         {
-            get { return panel.gameObject.activeInHierarchy; }
-            set { panel.gameObject.SetActive(value); }
+            get { return panel.activeInHierarchy; }
+            set { panel.SetActive(value); }
         }
 
-        private void DisableViolatonButtons()
+        private void DisableViolationButtons()
         {
             foreach(var violationButton in violationButtons)
             {
@@ -55,7 +55,7 @@ namespace CyneRen.Gameplay.Inspection
         /// </summary>
         private void OnViolationButtonSelected(ViolationButton violationButton)
         {
-            DisableViolatonButtons();
+            DisableViolationButtons();
 
             if(OnViolationSelected != null)
             {

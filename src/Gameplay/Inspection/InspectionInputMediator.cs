@@ -46,13 +46,13 @@ namespace CyneRen.Gameplay.Inspection
             base.Start();
 
             View.OnViolationSelected += OnViolationSelected;
-            ActorInteraction.ActorSelected += ActorSelected;
+            ActorInteraction.ActorSelected += OnActorSelected;
             GameplayStateProvider.StateChanged += OnGameplayStateChanged;
         }
 
         void OnDestroy()
         {
-            ActorInteraction.ActorSelected -= ActorSelected;
+            ActorInteraction.ActorSelected -= OnActorSelected;
             GameplayStateProvider.StateChanged -= OnGameplayStateChanged;
         }
 
@@ -61,7 +61,7 @@ namespace CyneRen.Gameplay.Inspection
         /// on one random button; otherwise every choice is a wrong answer. For example, with a real
         /// type A at index 1, buttons 0 and 2 get random types that are neither A nor each other.
         /// </summary>
-        private void ActorSelected(Actor actor)
+        private void OnActorSelected(Actor actor)
         {
             if (actor != null)
             {
@@ -96,13 +96,13 @@ namespace CyneRen.Gameplay.Inspection
                         // two others besides its own type when it has one.
                         while (!unique)
                         {
-                            var noneViolationType = levelData.Violations[Random.Range(0, levelData.Violations.Length)].Type;
-                            if (violationBehaviour == null || noneViolationType != violationBehaviour.ViolationType)
+                            var wrongViolationType = levelData.Violations[Random.Range(0, levelData.Violations.Length)].Type;
+                            if (violationBehaviour == null || wrongViolationType != violationBehaviour.ViolationType)
                             {
-                                if(!violationTypes.Contains(noneViolationType))
+                                if(!violationTypes.Contains(wrongViolationType))
                                 {
-                                    InitViolationButton(violationButtonIndex, noneViolationType);
-                                    violationTypes.Add(noneViolationType);
+                                    InitViolationButton(violationButtonIndex, wrongViolationType);
+                                    violationTypes.Add(wrongViolationType);
 
                                     unique = true;
                                 }

@@ -2,7 +2,7 @@ using strange.extensions.mediation.impl;
 
 namespace CyneRen.Gameplay.Inspection
 {
-    public class InspectionOutputMediator : strange.extensions.mediation.impl.ViewMediator<InspectionOutput>
+    public class InspectionOutputMediator : ViewMediator<InspectionOutput>
     {
         [Inject]
         public IInspectionResolver InspectionResolver { get; set; }

@@ -22,7 +22,7 @@ namespace CyneRen.Gameplay.Inspection
 				var successful = actor.HasViolation (violationType);
 				if (successful) {
 					actor.RemoveViolation (violationType);
-					scoreManager.RewardViolaionCatch ();
+					scoreManager.RewardViolationCatch ();
 				}
 				if (OnInspection != null) {
 					// Listeners such as the safety system and timer react to every result, so

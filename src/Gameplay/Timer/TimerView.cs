@@ -10,7 +10,7 @@ namespace CyneRen.Gameplay.Timer
 	[RequireComponent (typeof(AudioSource))]
 	public class TimerView: View
 	{
-		public float RemainingTime{ 
+		public float RemainingFraction{ 
 			set {
 				bar.fillAmount = value;
 			}
@@ -97,7 +97,7 @@ namespace CyneRen.Gameplay.Timer
 		protected override void UpdateView ()
 		{
 			// Passes a 0 to 1 fraction for the bar; InitialTime must be above zero.
-			View.RemainingTime = GameplayTimer.RemainingTime / GameplayTimer.InitialTime;
+			View.RemainingFraction = GameplayTimer.RemainingTime / GameplayTimer.InitialTime;
 
 			// The out-of-time sound plays once, and zero time is checked before low time so it
 			// takes priority.

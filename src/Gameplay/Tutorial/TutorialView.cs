@@ -45,9 +45,9 @@ namespace CyneRen.Gameplay.Tutorial
 
         public bool Visible
         {
-            get { return content.gameObject.activeInHierarchy; }
+            get { return content.activeInHierarchy; }
             // Toggles both the content and the background; the getter reads only the content.
-            set { content.gameObject.SetActive(value); background.gameObject.SetActive(value); }
+            set { content.SetActive(value); background.gameObject.SetActive(value); }
         }
 
         private void OnCloseButton()

@@ -30,8 +30,8 @@ namespace CyneRen.Gameplay.UI
 
         public bool Visible
         {
-            get { return content.gameObject.activeInHierarchy; }
-            set { content.gameObject.SetActive(value); background.gameObject.SetActive(value); }
+            get { return content.activeInHierarchy; }
+            set { content.SetActive(value); background.gameObject.SetActive(value); }
         }
 
         private void OnCloseButton()
