@@ -262,12 +262,12 @@ namespace CyneRen.Tests
         {
             Load("App");
             IScoreManager score = Get<IScoreManager>();
-            score.RewardViolaionCatch();
+            score.RewardViolationCatch();
             score.RewardLandmarkView("bridge");
             Assert.Equal(0, score.CurrentScore);
 
             Get<IGameStateManager>().SelectLevel(2);
-            score.RewardViolaionCatch();
+            score.RewardViolationCatch();
             score.RewardLandmarkView("bridge");
             score.RewardLandmarkView("bridge");
             score.RewardLandmarkView("tower");
@@ -296,7 +296,7 @@ namespace CyneRen.Tests
             Func<DateTime> since = () => DateTime.Parse(PlayerPrefs.GetString("ScoreAccumulatedSince"), CultureInfo.InvariantCulture);
             Load("App");
             Get<IGameStateManager>().SelectLevel(1);
-            Get<IScoreManager>().RewardViolaionCatch();
+            Get<IScoreManager>().RewardViolationCatch();
             Get<IScoreManager>().SaveCumulativeScore();
             Restart("App");
             Get<IScoreManager>().SaveCumulativeScore();

@@ -139,10 +139,10 @@ namespace CyneRen.GameState
         // this needs level numbers to be consecutive from 1.
         if (state.LevelNo > 1)
         {
-          LevelState lastLevelState = LevelStates[state.LevelNo - 1];
-          LevelData lastLevelData = configurationData.Levels[state.LevelNo - 1];
+          LevelState previousLevelState = LevelStates[state.LevelNo - 1];
+          LevelData previousLevelData = configurationData.Levels[state.LevelNo - 1];
 
-          state.Unlocked = lastLevelState.SafetyValue >= lastLevelData.SafeTreshold;
+          state.Unlocked = previousLevelState.SafetyValue >= previousLevelData.SafeTreshold;
         }
       }
 

@@ -25,7 +25,7 @@ namespace CyneRen.Player
 
 				try
 				{
-					MailAddress mail = new MailAddress(Email);
+					new MailAddress(Email);
 				}
 				catch
 				{

@@ -4,7 +4,7 @@ namespace CyneRen.Score
 	{
 		int CurrentScore { get; }
 		int CumulativeScore { get; }
-		void RewardViolaionCatch();
+		void RewardViolationCatch();
 		void RewardLandmarkView(string landmarkName);
 		bool SpendCumulativeScore(int spendingAmount);
 		void SaveCumulativeScore();

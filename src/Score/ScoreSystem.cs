@@ -73,7 +73,7 @@ namespace CyneRen.Score
 		/// <summary>
 		/// Rewards player for catching a violator
 		/// </summary>
-		public void RewardViolaionCatch()
+		public void RewardViolationCatch()
 		{
 			if (gameStateManager.SelectedLevel != null)
 			{
