@@ -355,7 +355,7 @@ namespace UnityEngine
         [NonSerialized] internal Messages messages;
 
         internal override void OnBecameEnabled() { if (awoken) Messages.Send(this, Messages.For(this).OnEnable, null); }
-        internal override void OnBecameDisabled() { Messages.Send(this, Messages.For(this).OnDisable, null); }
+        internal override void OnBecameDisabled() { if (awoken) Messages.Send(this, Messages.For(this).OnDisable, null); }
 
         /// <summary>Runs the routine at once up to its first yield, then once a frame as it waits.</summary>
         public Coroutine StartCoroutine(IEnumerator routine)

@@ -166,9 +166,9 @@ namespace CyneRen.Gameplay.Actors
             }
             set
             {
-                // Values outside None to Both are ignored. Only one blink coroutine runs at a time, and
-                // one starts only when it will blink, since one that ends at once would leave its
-                // handle stored.
+                // Values outside None to Both are ignored. Only one blink coroutine runs at a time,
+                // and one starts only when it will blink, since one that ends at once would leave
+                // its handle stored.
                 if(TurnSignalNone <= value && value <= TurnSignalBoth)
                 {
                     turnSignal = value;
